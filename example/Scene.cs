@@ -45,10 +45,10 @@ public static class Scene
 		GameObject cannon = Make("Cannon", null, 6.5f, 5f);
 		Art(cannon);
 		CanonManager canon = cannon.AddComponent<CanonManager>();
-		canon.shotSpawn = Make("shotSpawn", null, 0, 1.2f, parent: cannon.transform).transform;
+		canon.shotSpawn = Make("shotSpawn", null, 0, 1.5f, parent: cannon.transform).transform;
 		canon.shotSpawn.gameObject.AddComponent<ParticleSystem>();
-		canon.shotSpawnLeft = Make("shotSpawnLeft", null, -0.35f, 1.2f, parent: cannon.transform).transform;
-		canon.shotSpawnRight = Make("shotSpawnRight", null, 0.35f, 1.2f, parent: cannon.transform).transform;
+		canon.shotSpawnLeft = Make("shotSpawnLeft", null, -0.6f, 1.5f, parent: cannon.transform).transform;
+		canon.shotSpawnRight = Make("shotSpawnRight", null, 0.6f, 1.5f, parent: cannon.transform).transform;
 		foreach (Transform spawn in new[] { canon.shotSpawn, canon.shotSpawnLeft, canon.shotSpawnRight })
 			spawn.localRotation = Quaternion.Euler(-90, 0, 0);
 		canon.shot = ball.GetComponent<Rigidbody2D>();

@@ -41,7 +41,7 @@ public class JobTests
 		Assert.InRange(Game.cannon.transform.position.x, 8, 8.5f);
 		Run("wait 0.4");
 		Run("drag 425 225 1000 225");
-		Assert.InRange(Game.cannon.transform.position.x, 8, 9.5f);
+		Assert.InRange(Game.cannon.transform.position.x, 8, GameObject.Find("cannonRightLimit").transform.position.x - 0.5f);
 		Run("wait 0.4");
 		Run("drag 425 400 0 300");
 		Assert.InRange(Game.cannon.transform.rotation.eulerAngles.z, 40, 60);
@@ -181,8 +181,8 @@ public class JobTests
 	public void PauseStopsTheTurnAndResumeGoesOn()
 	{
 		NewGame();
-		Enemy monster = Monster(6, 18);
-		Game.shootTurn = true;
+		Enemy monster = Monster(3, 18);
+		Run("double 325 600");
 		Run("click PauseButton");
 		Assert.Equal(new[] { "GamePausedPanel" }, Panels());
 		Run("wait 2");

@@ -29,9 +29,16 @@ public static class Play
 
 	public static string Text(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
 
-	/// <summary>StartGame, then play starts; with empty, the board loses its walls and monsters and the cannon points up.</summary>
+	/// <summary>
+	/// Ends the last test's shot, StartGame, then play starts; with empty, the board loses its walls
+	/// and monsters and the cannon points up.
+	/// </summary>
 	public static void NewGame(bool empty = true)
 	{
+		foreach (ShootManager ball in Object.FindObjectsOfType<ShootManager>())
+			Object.Destroy(ball.gameObject);
+		Game.shootTurn = false;
+		Run("wait 0.02");
 		Game.StartGame();
 		Run("wait 2.1");
 		if (!empty) return;

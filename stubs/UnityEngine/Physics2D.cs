@@ -117,6 +117,7 @@ namespace UnityEngine
 			Rigidbody2D r = body.GetComponent<Rigidbody2D>();
 			var (a, b) = (body.Box(), other.Box());
 			Vector2 o = Overlap(a, b);
+			if (o.x <= 0 || o.y <= 0) return;
 			if (o.x < o.y)
 			{
 				float side = a.min.x + a.max.x < b.min.x + b.max.x ? -1 : 1;
