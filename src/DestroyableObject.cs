@@ -53,7 +53,7 @@ namespace Completed
 
 				if (objectLife > 0) {
 					GameManager.instance.player.AddRemoveHealth (objectLife);
-					FloatingTextController.CreateFloatingTextGold (((int)Math.Round(objectGold*GameManager.instance.player.goldBonus)).ToString (), 
+					FloatingTextController.CreateFloatingTextLife (objectLife.ToString (), 
 						new Vector3 (gameObject.transform.position.x + gameObject.GetComponent<SpriteRenderer> ().bounds.size.x / 2, gameObject.transform.position.y + gameObject.GetComponent<SpriteRenderer> ().bounds.size.y, gameObject.transform.position.z));
 				}
 			} else {

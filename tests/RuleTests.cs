@@ -110,4 +110,17 @@ public class RuleTests
 		ThePlayer.AddRemoveHealth(5);
 		Assert.Equal(ThePlayer.maxHealth, ThePlayer.health);
 	}
+
+	[Fact]
+	public void ABrokenLifeBonusHealsAndShowsTheLifePopup()
+	{
+		NewGame();
+		ThePlayer.health = 5;
+		Place(Board.bonusObjects[1], 6, 10);
+		Run("double 325 600");
+		Until(() => ThePlayer.health == 7, 3);
+		FloatingText popup = Object.FindObjectsOfType<FloatingText>().Last();
+		Assert.Same(Resources.Load<SpriteRenderer>("LifeImage").sprite, popup.transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite);
+		Assert.Equal("2", popup.transform.Find("PopupText").GetComponent<UnityEngine.UI.Text>().text);
+	}
 }
