@@ -129,8 +129,8 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public override string name => gameObject.name;
+		public string tag => gameObject.tag;
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
@@ -157,7 +157,7 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
-		public Transform parent { get => parentTransform; set => SetParent(value); }
+		public Transform parent => parentTransform;
 
 		public Vector3 position
 		{
