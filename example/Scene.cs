@@ -1,7 +1,6 @@
 // What the Unity scene and its Resources folder would hold, built in code with blank placeholder
 // art, sounds and clips. Board cells are one unit with their pivot at the bottom left; the screen
 // is 650 by 1250 pixels, 50 pixels a cell, pixel (0, 0) at world (0, 0).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Completed;
