@@ -40,7 +40,9 @@ public static class Program
 		else if (command == "click" && w.Length == 2)
 		{
 			Button button = GameObject.Find(w[1])?.GetComponent<Button>();
-			if (!button || !button.interactable) return "no button " + w[1] + " on screen\n";
+			// A shown panel covers the screen: only its own buttons can be reached.
+			GameObject shown = CanvasController.panels.FirstOrDefault(p => p.activeSelf);
+			if (!button || !button.interactable || shown && !button.transform.IsChildOf(shown.transform)) return "no button " + w[1] + " on screen\n";
 			button.onClick.Invoke();
 			Frame();
 		}

@@ -180,6 +180,9 @@ public class JobTests
 	[Fact]
 	public void PauseStopsTheTurnAndResumeGoesOn()
 	{
+		Game.ShowPanel(CanvasController.gameMenu);
+		Assert.StartsWith("no button", Run("click PauseButton"));
+		Assert.StartsWith("no button", Run("click SkillButton1"));
 		NewGame();
 		Enemy monster = Monster(3, 18);
 		Run("double 325 600");

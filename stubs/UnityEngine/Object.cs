@@ -190,6 +190,8 @@ namespace UnityEngine
 		}
 
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
+
+		public bool IsChildOf(Transform p) => this == p || parent != null && parent.IsChildOf(p);
 	}
 
 	public class RectTransform : Transform
