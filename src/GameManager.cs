@@ -34,6 +34,8 @@ namespace Completed
 		private float monstersTurnTime;
 
 		public GameObject cannon;
+		//posiciones de los limites del cañon en la escena
+		private Vector3 cannonLeftLimitStart, cannonRightLimitStart;
 
 		public Text enemiesRemainingText;
 		public Text levelText;
@@ -65,6 +67,8 @@ namespace Completed
 		{
 			instance = this;
 			boardScript = GetComponent<BoardManager>();
+			cannonLeftLimitStart = GameObject.Find("cannonLeftLimit").transform.position;
+			cannonRightLimitStart = GameObject.Find("cannonRightLimit").transform.position;
 			// Their static lookups need the panels still active, so they come before initCanvas.
 			PlayerUpgrades.initUpgrades();
 			Shop.initSkills();
@@ -103,6 +107,9 @@ namespace Completed
 		public void StartGame()
 		{
 			player = new Player();
+			GameObject.Find("cannonLeftLimit").transform.position = cannonLeftLimitStart;
+			GameObject.Find("cannonRightLimit").transform.position = cannonRightLimitStart;
+			cannon.GetComponent<CanonManager>().setCannonLimits();
 			level = 1;
 			skillSelected = 0;
 			StartLevel();

@@ -106,9 +106,14 @@ public class JobTests
 		Until(() => Game.gamePaused);
 		Assert.Equal(new[] { "GameOverPanel" }, Panels());
 		Assert.Equal(0, ThePlayer.health);
+		ThePlayer.AddRemoveCannonLimits();
 		Run("click RetryButton");
 		Assert.Equal(10, ThePlayer.health);
 		Assert.Equal(new[] { "LevelInfoPanel" }, Panels());
+		// The new game drops the widened limits of the Espacio upgrade.
+		Run("wait 2.1");
+		Run("drag 325 225 1000 225");
+		Assert.InRange(Game.cannon.transform.position.x, 9, 9.5f);
 	}
 
 	[Fact]
