@@ -465,16 +465,19 @@ namespace Completed
 			GameObject toInstantiate = null;
 			GameObject instance = null;
 
-			// There is no empty check here, unlike SpawnBonusObject, and no occupancy check, so
-			// the bonus can land on a wall.
+			// There is no empty check here, unlike SpawnBonusObject.
 			int random = Random.Range (0, bonusObjects.Length);
 
 			toInstantiate = bonusObjects [random];
 
-			Vector3 toInstantiatePos = new Vector3 (Random.Range (0, 13), Random.Range (6, 21), 1f);
+			while (instance == null) {
+				Vector3 toInstantiatePos = new Vector3 (Random.Range (0, 13), Random.Range (6, 21), 1f);
 
-			instance = Instantiate (toInstantiate, toInstantiatePos, Quaternion.identity) as GameObject;
-			instance.transform.SetParent (boardHolder);
+				if (boardPositions [(int)toInstantiatePos.x, (int)toInstantiatePos.y] == 0) {
+					instance = Instantiate (toInstantiate, toInstantiatePos, Quaternion.identity) as GameObject;
+					instance.transform.SetParent (boardHolder);
+				}
+			}
 		}
 
 		//configurar objetos por nivel

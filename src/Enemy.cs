@@ -234,12 +234,12 @@ namespace Completed
 			}
 
 			target = new Vector2 (transform.localPosition.x,4);
-			// Each finished step starts another MoveEnemy, which starts its own coroutine. This
-			// loop then waits, so several chains can overlap until the counter reaches 0.
+			// Each finished step starts the next MoveEnemy, whose own coroutine goes on with the
+			// chain, so the steps run one after another until the counter reaches 0.
 			numberOfMovesRemaining--;
 			
-			// While the number of moves remaining by this enemy is greater than 0, move towards the player.
-			while (numberOfMovesRemaining > 0) {	
+			// If the number of moves remaining by this enemy is greater than 0, move towards the player.
+			if (numberOfMovesRemaining > 0) {	
 				MoveEnemy (); 						
 				yield return new WaitForSeconds (1f); 
 			}
@@ -345,10 +345,9 @@ namespace Completed
 
 		public void Unfreeze(){
 			isFrozen = false;
-			animator.enabled = true;
-			// Restores the material cached in Start. Both Unfreeze and Unpoison restore it, so
-			// clearing one effect also drops the other's tint.
-			GetComponent<SpriteRenderer> ().material = material;
+			animator.enabled = !isPoisoned;
+			// Restores the material cached in Start, or the poison tint while poison lasts.
+			GetComponent<SpriteRenderer> ().material = isPoisoned ? Resources.Load<Material>("ParticlePoison") : material;
 		}
 
 		public void Unpoison(){

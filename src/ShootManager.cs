@@ -309,7 +309,7 @@ namespace Completed
 			GetComponent<Renderer>().enabled = false;
 			ParticleSystem ps = GetComponent<ParticleSystem>();
 			ps.Play();
-			Destroy(GetComponent<Rigidbody>());
+			Destroy(GetComponent<Collider2D>());
 			Destroy(shoot, 1.0f);
 
 			if(skillSelected > 0 && GameManager.instance.player.skills[skillSelected-1].index == 7){

@@ -64,13 +64,14 @@ public class JobTests
 	public void MonstersWalkAfterTheShotAndNewOnesCome()
 	{
 		NewGame();
-		Enemy monster = Monster(6, 18);
+		Enemy monster = Monster(6, 18), fast = Monster(3, 18, Board.castlefastEnemies[0]);
 		Game.enemiesRemaining = 3;
 		Shot();
 		Assert.Equal(17, monster.transform.position.y, 3);
 		Assert.Equal(1, Game.enemiesRemaining);
-		Run("wait 0.02");
-		Assert.Equal(3, Game.enemies.Count);
+		Run("wait 1");
+		Assert.Equal(16, fast.transform.position.y, 3);
+		Assert.Equal(4, Game.enemies.Count);
 	}
 
 	[Fact]

@@ -96,6 +96,13 @@ public class RuleTests
 		ShootManager giant = Assert.Single(Object.FindObjectsOfType<ShootManager>());
 		Assert.Equal(2, giant.transform.localScale.x);
 		Assert.True(giant.GetComponent<Collider2D>().isTrigger);
+		Until(() => Game.playersTurn);
+		ThePlayer.skills.Add(new Skill(5, "Vacio", 0, 30));
+		Place(Board.destroyableTilesCastle[0], 6, 10).GetComponent<DestroyableObject>().baseHealth = 100;
+		Enemy pulled = Monster(5, 9);
+		Game.SelectSkill(3);
+		Shot();
+		Assert.Equal(20, pulled.baseHealth);
 	}
 
 	[Fact]

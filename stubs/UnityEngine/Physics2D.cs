@@ -23,9 +23,6 @@ namespace UnityEngine
 		public void MovePosition(Vector2 position) => target = position;
 	}
 
-	/// <summary>Only so that GetComponent of the 3D body compiles.</summary>
-	public class Rigidbody : Component { }
-
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
