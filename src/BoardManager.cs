@@ -194,7 +194,7 @@ namespace Completed
 					}
 
 					toInstantiate = floorTiles[random];
-					instance = Instantiate(toInstantiate, new Vector3(x, y, 0f), Quaternion.identity) as GameObject;
+					instance = Instantiate(toInstantiate, new Vector3(x, y, 0f), Quaternion.identity);
 					instance.transform.SetParent(boardHolder);
 				}
 			}
@@ -237,7 +237,7 @@ namespace Completed
 					// for example posY 8 gives order 13.
 					toInstantiate.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 21-posY;
 
-					instance = Instantiate(toInstantiate,new Vector2(posX, posY), Quaternion.identity) as GameObject;
+					instance = Instantiate(toInstantiate,new Vector2(posX, posY), Quaternion.identity);
 					instance.transform.SetParent(boardHolder);
 				}
 			}
@@ -260,7 +260,7 @@ namespace Completed
 					toInstantiate = horizontalDestroyableTiles[Random.Range(0,horizontalDestroyableTiles.Length)];
 					toInstantiate.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 21-posY;
 
-					instance = Instantiate(toInstantiate,new Vector2(posX, posY), Quaternion.identity) as GameObject;
+					instance = Instantiate(toInstantiate,new Vector2(posX, posY), Quaternion.identity);
 					instance.transform.SetParent(boardHolder);
 				}
 			}
@@ -281,7 +281,7 @@ namespace Completed
 					toInstantiate = destroyableTiles[Random.Range(0,destroyableTiles.Length)];
 					toInstantiate.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 21-posY;
 
-					instance = Instantiate(toInstantiate,new Vector2(posX, posY), Quaternion.identity) as GameObject;
+					instance = Instantiate(toInstantiate,new Vector2(posX, posY), Quaternion.identity);
 					instance.transform.SetParent(boardHolder);
 				}
 			}
@@ -315,7 +315,7 @@ namespace Completed
 			setupObjectPerLevelType ();
 
 			// With enemiesPerLevelBase 10 at level 3 this gives 10 + 2*2 = 14 enemies.
-			GameManager.instance.enemiesRemaining = Convert.ToInt32(GameManager.instance.enemiesPerLevelBase + (GameManager.instance.level - 1) * 2);
+			GameManager.instance.enemiesRemaining = GameManager.instance.enemiesPerLevelBase + (GameManager.instance.level - 1) * 2;
 			GameManager.instance.enemiesLeft = GameManager.instance.enemiesRemaining;
 
 			GameManager.instance.enemiesRemainingText.text = GameManager.instance.enemiesRemaining.ToString();
@@ -430,7 +430,7 @@ namespace Completed
 			GameObject instance = null;
 
 			toInstantiate = enemy;
-			instance = Instantiate(toInstantiate, position, Quaternion.identity) as GameObject;
+			instance = Instantiate(toInstantiate, position, Quaternion.identity);
 			instance.transform.SetParent(boardHolder);
 		}
 
@@ -452,7 +452,7 @@ namespace Completed
 					Vector3 toInstantiatePos = new Vector3 (Random.Range (0, 13), Random.Range (6, 21), 1f);
 
 					if (boardPositions [(int)toInstantiatePos.x, (int)toInstantiatePos.y] == 0) {
-						instance = Instantiate (toInstantiate, toInstantiatePos, Quaternion.identity) as GameObject;
+						instance = Instantiate (toInstantiate, toInstantiatePos, Quaternion.identity);
 						instance.transform.SetParent (boardHolder);
 					}
 				}
@@ -474,7 +474,7 @@ namespace Completed
 				Vector3 toInstantiatePos = new Vector3 (Random.Range (0, 13), Random.Range (6, 21), 1f);
 
 				if (boardPositions [(int)toInstantiatePos.x, (int)toInstantiatePos.y] == 0) {
-					instance = Instantiate (toInstantiate, toInstantiatePos, Quaternion.identity) as GameObject;
+					instance = Instantiate (toInstantiate, toInstantiatePos, Quaternion.identity);
 					instance.transform.SetParent (boardHolder);
 				}
 			}

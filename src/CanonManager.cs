@@ -86,7 +86,7 @@ namespace Completed
 						Vector2 touchDeltaPosition = Input.GetTouch (0).deltaPosition;
 						// This turns a screen delta as if it were a point, and the result is never
 						// used afterwards.
-						touchDeltaPosition = (Vector2)Camera.main.ScreenToWorldPoint (touchDeltaPosition);
+						touchDeltaPosition = Camera.main.ScreenToWorldPoint (touchDeltaPosition);
 
 						// The first Moved event locks the gesture. Grabbing the cannon's body
 						// moves it, and touching above it rotates it, until all fingers lift.

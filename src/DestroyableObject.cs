@@ -19,7 +19,7 @@ namespace Completed
 			// Health grows by 5% of the base for each level past the first, using integer
 			// division. Base 100 at level 5 gives 100 + 4*5 = 120, while a base under 20 never
 			// grows.
-			baseHealth = Convert.ToInt32(baseHealth + (GameManager.instance.level - 1) * (baseHealth/20));
+			baseHealth = baseHealth + (GameManager.instance.level - 1) * (baseHealth/20);
 
 			originalBaseHealth = baseHealth;
 		}
@@ -66,7 +66,7 @@ namespace Completed
 
 				// Health can go below zero, so the bar ratio can be negative; it is written just
 				// before the object is destroyed.
-				decimal percent = Decimal.Divide((decimal)baseHealth,(decimal)originalBaseHealth);
+				decimal percent = Decimal.Divide(baseHealth,originalBaseHealth);
 				LifeBar.localScale = new Vector3 ((float)percent, 1, 1);
 			}
 		}

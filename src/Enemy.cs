@@ -76,10 +76,10 @@ namespace Completed
 				}
 
 				//update the Enemy life
-				RectTransform life = (RectTransform)transform.Find ("Health").Find ("Life").GetComponent<RectTransform> ();
+				RectTransform life = transform.Find ("Health").Find ("Life").GetComponent<RectTransform> ();
 				// Uses decimal so the ratio is not cut to 0 by integer division. Health 30 of 40
 				// gives a bar scale of 0.75, and a negative health gives a negative scale.
-				decimal enemyLife = Decimal.Divide ((decimal)baseHealth, (decimal)originalBaseHealth);
+				decimal enemyLife = Decimal.Divide (baseHealth, originalBaseHealth);
 				life.localScale = new Vector3 ((float)enemyLife, 1, 1);
 			}			
 		}
@@ -106,7 +106,7 @@ namespace Completed
 			inverseMoveTime = 1f / moveTime;
             // The bonus uses integer division first. A base of 100 gains 5 per level above 1, but
             // any base under 20 gains nothing.
-            baseHealth = baseHealth + System.Convert.ToInt32((GameManager.instance.level -1) * (baseHealth / 20)); //+5% per level
+            baseHealth = baseHealth + (GameManager.instance.level -1) * (baseHealth / 20); //+5% per level
             // Captured after the level bonus, so the health bar reads full at spawn.
             originalBaseHealth = baseHealth;
 		}
@@ -273,7 +273,7 @@ namespace Completed
 		{
 			switch (other.gameObject.tag) {
 			case "PlayerWall":
-				FloatingTextController.CreateFloatingTextLife (((-enemyAttack)).ToString (), new Vector3 (gameObject.transform.position.x + ((gameObject.GetComponent<SpriteRenderer> ().bounds.size.x) / 2), gameObject.transform.position.y + (gameObject.GetComponent<SpriteRenderer> ().bounds.size.y), gameObject.transform.position.z));
+				FloatingTextController.CreateFloatingTextLife ((-enemyAttack).ToString (), new Vector3 (gameObject.transform.position.x + ((gameObject.GetComponent<SpriteRenderer> ().bounds.size.x) / 2), gameObject.transform.position.y + (gameObject.GetComponent<SpriteRenderer> ().bounds.size.y), gameObject.transform.position.z));
 
 				// Scores the enemy like a kill and lowers enemiesLeft even when it reached the
 				// wall.
@@ -316,8 +316,8 @@ namespace Completed
 			// place the blood effect.
 			Destroy(gameObject);
 
-			GameObject particleBlood = (GameObject) Resources.Load<GameObject>("BloodExplosion");
-			GameObject newParticleBlood = (GameObject)Instantiate(particleBlood, new Vector3(explosion.transform.position.x + 0.5f, explosion.transform.position.y + 0.5f, explosion.transform.position.z), Quaternion.identity);
+			GameObject particleBlood = Resources.Load<GameObject>("BloodExplosion");
+			GameObject newParticleBlood = Instantiate(particleBlood, new Vector3(explosion.transform.position.x + 0.5f, explosion.transform.position.y + 0.5f, explosion.transform.position.z), Quaternion.identity);
 			newParticleBlood.GetComponent<ParticleSystem>().Play();
 			Destroy(newParticleBlood, 1f);
 		}

@@ -61,7 +61,7 @@ namespace Completed
 			GameManager.instance.shootTurn = true;
 			// Instantiate copies this object, this script included, so the values set below apply
 			// to the new ball, not to this one.
-			ballInstance = Instantiate(GetComponent<Rigidbody2D>(), shotSpawn.position, shotSpawn.rotation) as Rigidbody2D;
+			ballInstance = Instantiate(GetComponent<Rigidbody2D>(), shotSpawn.position, shotSpawn.rotation);
 			ballInstance.velocity = speed * shotSpawn.forward;
 			ballInstance.transform.rotation = Quaternion.Euler(new Vector3(0,0,0));
 			if(skillSelected > 0){
@@ -410,7 +410,7 @@ namespace Completed
 			GameObject prefabLava = Resources.Load<GameObject>("LavaCircle");
 			GameObject objectiveLava = null;
 			//Instantiate the prefab in the ground.
-			objectiveLava = Instantiate(prefabLava, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity) as GameObject;
+			objectiveLava = Instantiate(prefabLava, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
 			GameManager.instance.boardScript.lavaObjects.Add(objectiveLava);
 			objectiveLava.transform.SetParent(GameManager.instance.boardScript.boardHolder);
 			GameManager.instance.boardScript.lavaObjectsDuration = 2;
@@ -421,7 +421,7 @@ namespace Completed
 			GameObject prefabIce = Resources.Load<GameObject>("IceCircle");
 			GameObject objectiveIce = null;
 			//Instantiate the prefab in the ground.
-			objectiveIce = Instantiate(prefabIce, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity) as GameObject;
+			objectiveIce = Instantiate(prefabIce, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
 			GameManager.instance.boardScript.iceObjects.Add(objectiveIce);
 			objectiveIce.transform.SetParent(GameManager.instance.boardScript.boardHolder);
 			GameManager.instance.boardScript.iceObjectsDuration = 2;
@@ -432,7 +432,7 @@ namespace Completed
 			GameObject prefabPoison = Resources.Load<GameObject>("PoisonCircle");
 			GameObject objectivePoison = null;
 			//Instantiate the prefab in the ground.
-			objectivePoison = Instantiate(prefabPoison, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity) as GameObject;
+			objectivePoison = Instantiate(prefabPoison, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
 			GameManager.instance.boardScript.poisonObjects.Add(objectivePoison);
 			objectivePoison.transform.SetParent(GameManager.instance.boardScript.boardHolder);
 			GameManager.instance.boardScript.poisonObjectsDuration = 2;
