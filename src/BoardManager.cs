@@ -177,9 +177,6 @@ namespace Completed
 			for(int x = 0; x < columns; x++){
 				for (int y = 4; y < rows; y++)
 				{
-					GameObject toInstantiate = null;
-					GameObject instance = null;
-
 					// Index 0 wins about two thirds of the time: values 0..2n all map to tile 0,
 					// and only 2n+1..3n-1 pick tiles 1..n-1. With 4 tiles, 9 of 12 rolls give tile
 					// 0.
@@ -193,8 +190,7 @@ namespace Completed
 						random -= floorTiles.Length*2;
 					}
 
-					toInstantiate = floorTiles[random];
-					instance = Instantiate(toInstantiate, new Vector3(x, y, 0f), Quaternion.identity);
+					GameObject instance = Instantiate(floorTiles[random], new Vector3(x, y, 0f), Quaternion.identity);
 					instance.transform.SetParent(boardHolder);
 				}
 			}
@@ -426,11 +422,7 @@ namespace Completed
 
 		public void SpawnEnemy(GameObject enemy, Vector2 position)
 		{
-			GameObject toInstantiate = null;
-			GameObject instance = null;
-
-			toInstantiate = enemy;
-			instance = Instantiate(toInstantiate, position, Quaternion.identity);
+			GameObject instance = Instantiate(enemy, position, Quaternion.identity);
 			instance.transform.SetParent(boardHolder);
 		}
 
@@ -438,12 +430,11 @@ namespace Completed
 		public void SpawnBonusObject()
 		{
 			if (bonusObjects.Length > 0) {
-				GameObject toInstantiate = null;
 				GameObject instance = null;
 
 				int random = Random.Range (0, bonusObjects.Length);
 
-				toInstantiate = bonusObjects [random];
+				GameObject toInstantiate = bonusObjects [random];
 
 				// Retries until it hits a free cell, so a fully occupied area 0..12 by 6..20 loops
 				// forever.
@@ -462,13 +453,12 @@ namespace Completed
 		//generar objeto de bonificación
 		public void SpawnBonusEnemy()
 		{
-			GameObject toInstantiate = null;
 			GameObject instance = null;
 
 			// There is no empty check here, unlike SpawnBonusObject.
 			int random = Random.Range (0, bonusObjects.Length);
 
-			toInstantiate = bonusObjects [random];
+			GameObject toInstantiate = bonusObjects [random];
 
 			while (instance == null) {
 				Vector3 toInstantiatePos = new Vector3 (Random.Range (0, 13), Random.Range (6, 21), 1f);

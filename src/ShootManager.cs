@@ -218,8 +218,8 @@ namespace Completed
 						}
 					}
 
-					ParticleSystem ps2 = GetComponent<ParticleSystem>();
-					ps2.Play ();
+					ParticleSystem ps = GetComponent<ParticleSystem>();
+					ps.Play ();
 				break;
 				case "TopWall":
 					destroyShoot(gameObject);
@@ -348,9 +348,8 @@ namespace Completed
 							// Void pull moves each nearby monster toward the ball by at most 4 per
 							// axis, rounded to a whole step. Example: a monster 2.6 to the right
 							// moves 3 left. Upward moves are capped so y does not go past 21.
-							Vector3 newPosition = new Vector3(0,0,0);
 							float distance=0.0f;
-							newPosition = new Vector3(itemComponent.transform.position.x, itemComponent.transform.position.y, itemComponent.transform.position.z);
+							Vector3 newPosition = new Vector3(itemComponent.transform.position.x, itemComponent.transform.position.y, itemComponent.transform.position.z);
 							if(itemComponent.transform.position.x > gameObject.transform.position.x){
 								distance = itemComponent.transform.position.x - gameObject.transform.position.x;
 								if(distance>4.0f){
@@ -408,9 +407,8 @@ namespace Completed
 		public void SetLava()
 		{
 			GameObject prefabLava = Resources.Load<GameObject>("LavaCircle");
-			GameObject objectiveLava = null;
 			//Instantiate the prefab in the ground.
-			objectiveLava = Instantiate(prefabLava, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
+			GameObject objectiveLava = Instantiate(prefabLava, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
 			GameManager.instance.boardScript.lavaObjects.Add(objectiveLava);
 			objectiveLava.transform.SetParent(GameManager.instance.boardScript.boardHolder);
 			GameManager.instance.boardScript.lavaObjectsDuration = 2;
@@ -419,9 +417,8 @@ namespace Completed
 		public void SetIce()
 		{
 			GameObject prefabIce = Resources.Load<GameObject>("IceCircle");
-			GameObject objectiveIce = null;
 			//Instantiate the prefab in the ground.
-			objectiveIce = Instantiate(prefabIce, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
+			GameObject objectiveIce = Instantiate(prefabIce, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
 			GameManager.instance.boardScript.iceObjects.Add(objectiveIce);
 			objectiveIce.transform.SetParent(GameManager.instance.boardScript.boardHolder);
 			GameManager.instance.boardScript.iceObjectsDuration = 2;
@@ -430,9 +427,8 @@ namespace Completed
 		public void SetPoison()
 		{
 			GameObject prefabPoison = Resources.Load<GameObject>("PoisonCircle");
-			GameObject objectivePoison = null;
 			//Instantiate the prefab in the ground.
-			objectivePoison = Instantiate(prefabPoison, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
+			GameObject objectivePoison = Instantiate(prefabPoison, new Vector3(gameObject.GetComponent<Transform>().position.x, gameObject.GetComponent<Transform>().position.y, 0), Quaternion.identity);
 			GameManager.instance.boardScript.poisonObjects.Add(objectivePoison);
 			objectivePoison.transform.SetParent(GameManager.instance.boardScript.boardHolder);
 			GameManager.instance.boardScript.poisonObjectsDuration = 2;
@@ -456,8 +452,7 @@ namespace Completed
 		/// those tagged Monster or DestroyableObject.
 		/// </summary>
 		public Collider2D[] ExplosionCheck(Vector2 center, float radius){
-			Collider2D[] hitColliders = Physics2D.OverlapCircleAll(center, radius);
-			return hitColliders;
+			return Physics2D.OverlapCircleAll(center, radius);
 		}
 
 	}
