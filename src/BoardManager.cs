@@ -305,7 +305,7 @@ namespace Completed
 
 			// Random.Range with ints excludes the upper bound, so 0..3 picks one of the four
 			// themes.
-			currentLevelType = levelType[Random.Range(0,4)];	//elige al azar un nivel para cada partida mostrando diferentes texturas (es una especie de decoración)
+			currentLevelType = levelType[Random.Range(0,levelType.Length)];	//elige al azar un nivel para cada partida mostrando diferentes texturas (es una especie de decoración)
 			// Must run before GroundSetup and the spawns, because it swaps the tile and enemy
 			// arrays they read.
 			setupObjectPerLevelType ();
